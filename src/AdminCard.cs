@@ -41,4 +41,18 @@ namespace Mod1
             new CardInfoStat { positive = false, stat = "Max Health", amount = "-50%" }
         };
     }
+
+    public class AdminFlyComponent : MonoBehaviour
+    {
+        private float flySpeed = 2f;
+
+        void Update()
+        {
+            // Rise slowly while the ~ key is held
+            if (Input.GetKey(KeyCode.BackQuote))
+            {
+                transform.position += new Vector3(0f, flySpeed * Time.deltaTime, 0f);
+            }
+        }
+    }
 }
