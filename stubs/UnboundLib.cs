@@ -22,12 +22,12 @@ namespace UnboundLib.Cards
         {
             GameObject cardObject = new GameObject(typeof(T).Name);
             CardInfo cardInfo = cardObject.AddComponent<CardInfo>();
-            cardObject.AddComponent<Gun>();
-            cardObject.AddComponent<ApplyCardStats>();
-            cardObject.AddComponent<CharacterStatModifiers>();
-            cardObject.AddComponent<Block>();
+            Gun gun = cardObject.AddComponent<Gun>();
+            ApplyCardStats cardStats = cardObject.AddComponent<ApplyCardStats>();
+            CharacterStatModifiers statModifiers = cardObject.AddComponent<CharacterStatModifiers>();
+            Block block = cardObject.AddComponent<Block>();
             T card = cardObject.AddComponent<T>();
-            card.SetupCard(cardInfo, cardObject.GetComponent<Gun>(), cardObject.GetComponent<ApplyCardStats>(), cardObject.GetComponent<CharacterStatModifiers>(), cardObject.GetComponent<Block>());
+            card.SetupCard(cardInfo, gun, cardStats, statModifiers, block);
             cardInfo.cardName = card.GetTitle();
             cardInfo.cardDescription = card.GetDescription();
             cardInfo.rarity = card.GetRarity();
