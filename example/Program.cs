@@ -39,7 +39,8 @@ namespace Example
                 Print(card);
             }
 
-            PlayerManager.instance.SpawnPlayer(new Vector2(0f, 0f));
+            // Player 1 is this machine's; the others are remote
+            PlayerManager.instance.SpawnPlayer(new Vector2(0f, 0f)).data.view.IsMine = true;
             PlayerManager.instance.SpawnPlayer(new Vector2(10f, 0f));
             PlayerManager.instance.SpawnPlayer(new Vector2(20f, 0f));
         }

@@ -45,11 +45,17 @@ namespace Mod1
     public class AdminFlyComponent : MonoBehaviour
     {
         private float flySpeed = 2f;
+        private Player player;
+
+        void Start()
+        {
+            player = GetComponent<Player>();
+        }
 
         void Update()
         {
-            // Rise slowly while the ~ key is held
-            if (Input.GetKey(KeyCode.BackQuote))
+            // Rise slowly while the ~ key is held, only for the player this machine controls
+            if (player.data.view.IsMine && Input.GetKey(KeyCode.BackQuote))
             {
                 transform.position += new Vector3(0f, flySpeed * Time.deltaTime, 0f);
             }

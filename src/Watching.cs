@@ -82,8 +82,12 @@ namespace Mod1
                 Rigidbody2D rb = player.GetComponent<Rigidbody2D>();
                 if (rb != null)
                 {
-                    rb.velocity = Vector2.zero;
-                    yield return new WaitForSeconds(0.3f);
+                    // Hold the player still for the whole blink
+                    for (float blink = 0f; blink < 0.3f; blink += Time.deltaTime)
+                    {
+                        rb.velocity = Vector2.zero;
+                        yield return null;
+                    }
                 }
             }
         }

@@ -2,6 +2,7 @@
 // A player is spawned by PlayerManager.SpawnPlayer, as the game does at a round's start.
 using System;
 using System.Collections.Generic;
+using Photon.Pun;
 using UnityEngine;
 
 public class Player : MonoBehaviour
@@ -21,6 +22,7 @@ public class CharacterData : MonoBehaviour
     public bool dead;
     public CharacterStatModifiers stats;
     public GeneralInput input = new GeneralInput();
+    public PhotonView view;
 }
 
 public class CharacterStatModifiers : MonoBehaviour
@@ -132,6 +134,7 @@ public class PlayerManager
         Player player = playerObject.AddComponent<Player>();
         player.data = playerObject.AddComponent<CharacterData>();
         player.data.stats = playerObject.AddComponent<CharacterStatModifiers>();
+        player.data.view = playerObject.AddComponent<PhotonView>();
         playerObject.AddComponent<Gun>();
         playerObject.AddComponent<GunAmmo>();
         playerObject.AddComponent<HealthHandler>();

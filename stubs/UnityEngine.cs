@@ -104,13 +104,15 @@ namespace UnityEngine
 
         internal override void Frame()
         {
+            // A coroutine started in this frame goes on in the next one at the earliest
+            List<KeyValuePair<IEnumerator, float>> due = routines.ToList();
             if (!started)
             {
                 started = true;
                 Call("Start");
             }
             if (!destroyed) Call("Update");
-            foreach (KeyValuePair<IEnumerator, float> routine in routines.ToList())
+            foreach (KeyValuePair<IEnumerator, float> routine in due)
             {
                 if (destroyed || Engine.time < routine.Value) continue;
                 routines.Remove(routine);

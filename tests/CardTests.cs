@@ -108,7 +108,11 @@ namespace Tests
             round.Run("wait 0.2");
             Assert.Equal(0f, P(1).GetComponent<Rigidbody2D>().velocity.x);
             round.Run("move 1 3 0");
-            round.Run("wait 3.7");
+            round.Run("wait 0.1");
+            Assert.Equal(0f, P(1).GetComponent<Rigidbody2D>().velocity.x);
+            round.Run("wait 0.2");
+            round.Run("move 1 3 0");
+            round.Run("wait 3.5");
             Assert.Equal(3f, P(1).GetComponent<Rigidbody2D>().velocity.x);
             round.Run("remove 1 Watching");
             round.Run("move 1 3 0");
@@ -159,6 +163,7 @@ namespace Tests
         public void AdminHoldingTildeRaisesTheHolderSlowly()
         {
             round.Run("pick 1 AdminCard");
+            round.Run("pick 2 AdminCard");
             round.Run("hold ~");
             round.Run("wait 1");
             float height = P(1).transform.position.y;
