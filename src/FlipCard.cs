@@ -58,8 +58,7 @@ namespace Mod1
                 localPlayer.data.health = localPlayer.data.MaxHealth;
 
                 // 2. Rotate the player 180 degrees
-                GameObject playerModel = localPlayer.gameObject;
-                playerModel.transform.Rotate(0f, 0f, 180f);
+                localPlayer.transform.Rotate(0f, 0f, 180f);
             }
         }
     }
