@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnboundLib;
 using UnboundLib.Cards;
@@ -58,9 +57,8 @@ namespace Mod1
 
             // 2. Trigger the Stun on nearby enemies (15 unit radius)
             float radius = 15f;
-            List<Player> allPlayers = PlayerManager.instance.players;
 
-            foreach (Player target in allPlayers)
+            foreach (Player target in PlayerManager.instance.players)
             {
                 if (target == localPlayer || target.data.dead) continue;
 
