@@ -33,12 +33,12 @@ namespace Mod1
 
     public class DancepartyBehavior : MonoBehaviour
     {
-        private Player localPlayer;
+        private Player player;
         private Block blockComponent;
 
         void Awake()
         {
-            localPlayer = GetComponent<Player>();
+            player = GetComponent<Player>();
             blockComponent = GetComponent<Block>();
 
             if (blockComponent != null)
@@ -49,10 +49,10 @@ namespace Mod1
 
         private void OnPlayerBlock(BlockTrigger.BlockTriggerType triggerType)
         {
-            if (localPlayer != null && localPlayer.data != null && !localPlayer.data.dead)
+            if (player != null && player.data != null && !player.data.dead)
             {
                 // 1. Pay the Cost: Halve current health
-                localPlayer.data.health *= 0.5f;
+                player.data.health *= 0.5f;
             }
 
             // 2. Trigger the Stun on nearby enemies (15 unit radius)
@@ -60,9 +60,9 @@ namespace Mod1
 
             foreach (Player target in PlayerManager.instance.players)
             {
-                if (target == localPlayer || target.data.dead) continue;
+                if (target == player || target.data.dead) continue;
 
-                float dist = Vector2.Distance(localPlayer.transform.position, target.transform.position);
+                float dist = Vector2.Distance(player.transform.position, target.transform.position);
                 if (dist <= radius)
                 {
                     // A target that is already frozen keeps its running freeze

@@ -40,25 +40,25 @@ namespace Mod1
 
     public class FlipBehavior : MonoBehaviour
     {
-        private Player localPlayer;
+        private Player player;
 
         void Awake()
         {
-            localPlayer = GetComponent<Player>();
+            player = GetComponent<Player>();
         }
 
         void Update()
         {
-            if (localPlayer == null || localPlayer.data == null || localPlayer.data.dead) return;
+            if (player == null || player.data == null || player.data.dead) return;
 
             // Check if the Jump button was pressed
-            if (localPlayer.data.input.jumpWasPressed)
+            if (player.data.input.jumpWasPressed)
             {
                 // 1. Heal to full health
-                localPlayer.data.health = localPlayer.data.MaxHealth;
+                player.data.health = player.data.MaxHealth;
 
                 // 2. Rotate the player 180 degrees
-                localPlayer.transform.Rotate(0f, 0f, 180f);
+                player.transform.Rotate(0f, 0f, 180f);
             }
         }
     }
