@@ -51,11 +51,11 @@ namespace Mod1
         {
             if (player != null && player.data != null && !player.data.dead)
             {
-                // 1. Pay the Cost: Halve current health
+                // Pay the Cost: Halve current health
                 player.data.health *= 0.5f;
             }
 
-            // 2. Trigger the Stun on nearby enemies (15 unit radius)
+            // Trigger the Stun on nearby enemies (15 unit radius)
             float radius = 15f;
 
             foreach (Player target in PlayerManager.instance.players)

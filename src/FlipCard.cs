@@ -54,10 +54,10 @@ namespace Mod1
             // Check if the Jump button was pressed
             if (player.data.input.jumpWasPressed)
             {
-                // 1. Heal to full health
+                // Heal to full health
                 player.data.health = player.data.MaxHealth;
 
-                // 2. Rotate the player 180 degrees
+                // Rotate the player 180 degrees
                 player.transform.Rotate(0f, 0f, 180f);
             }
         }
