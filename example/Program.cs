@@ -70,7 +70,7 @@ namespace Example
                     CustomCard card = CardManager.cards.FirstOrDefault(c => words.Length == 3 && c.GetType().Name == words[2]);
                     if (player == null || card == null) break;
                     // As the game and ModdingUtils do: the card's hook with the player's parts
-                    Action<Player, Gun, GunAmmo, CharacterData, HealthHandler, Gravity, Block, CharacterStatModifiers> hook = words[0] == "pick" ? (Action<Player, Gun, GunAmmo, CharacterData, HealthHandler, Gravity, Block, CharacterStatModifiers>)card.OnAddCard : card.OnRemoveCard;
+                    Action<Player, Gun, GunAmmo, CharacterData, HealthHandler, Gravity, Block, CharacterStatModifiers> hook = words[0] == "pick" ? card.OnAddCard : card.OnRemoveCard;
                     hook(player, player.GetComponent<Gun>(), player.GetComponent<GunAmmo>(), player.data, player.GetComponent<HealthHandler>(), player.GetComponent<Gravity>(), player.GetComponent<Block>(), player.data.stats);
                     return;
                 case "jump" when player != null:
@@ -97,7 +97,7 @@ namespace Example
 
         private static bool Number(string word, out float value) => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
-        private static KeyCode? Key(string word) => word == "~" ? KeyCode.BackQuote : (KeyCode?)null;
+        private static KeyCode? Key(string word) => word == "~" ? KeyCode.BackQuote : null;
 
         private static void Wait(float seconds)
         {

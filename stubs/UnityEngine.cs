@@ -300,6 +300,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
 
-        internal override void Frame() => transform.position += (Vector3)velocity * Time.deltaTime;
+        internal override void Frame() => transform.position += velocity * Time.deltaTime;
     }
 }
