@@ -136,7 +136,7 @@ namespace Tests
             Assert.Equal(16, block.sprite.texture.width);
             Assert.Equal(Color.black, block.sprite.texture.GetPixel(15, 15));
             Assert.Equal(2f, block.transform.localScale.x);
-            Assert.Equal((float)System.Math.Sqrt(128) - 4.5f * 0.02f, Vector3.Distance(block.transform.position, P(3).transform.position), 3);
+            Assert.Equal((float)System.Math.Sqrt(128) - 4.5f * Round.FrameLength, Vector3.Distance(block.transform.position, P(3).transform.position), 3);
             Assert.Equal(block.transform.position.x - 20f, block.transform.position.y, 3);
             round.Run("wait 3");
             Assert.True(P(3).data.dead);
