@@ -86,15 +86,11 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         private bool started;
-        private readonly List<KeyValuePair<IEnumerator, float>> routines = new List<KeyValuePair<IEnumerator, float>>();
+        private readonly List<IEnumerator> routines = new List<IEnumerator>();
 
         public void StartCoroutine(IEnumerator routine)
         {
-            if (routine.MoveNext())
-            {
-                WaitForSeconds wait = routine.Current as WaitForSeconds;
-                routines.Add(new KeyValuePair<IEnumerator, float>(routine, Engine.time + (wait == null ? 0f : wait.seconds)));
-            }
+            if (routine.MoveNext()) routines.Add(routine);
         }
 
         internal void Call(string method)
@@ -105,18 +101,18 @@ namespace UnityEngine
         internal override void Frame()
         {
             // A coroutine started in this frame goes on in the next one at the earliest
-            List<KeyValuePair<IEnumerator, float>> due = routines.ToList();
+            List<IEnumerator> due = routines.ToList();
             if (!started)
             {
                 started = true;
                 Call("Start");
             }
             if (!destroyed) Call("Update");
-            foreach (KeyValuePair<IEnumerator, float> routine in due)
+            foreach (IEnumerator routine in due)
             {
-                if (destroyed || Engine.time < routine.Value) continue;
+                if (destroyed) continue;
                 routines.Remove(routine);
-                StartCoroutine(routine.Key);
+                StartCoroutine(routine);
             }
         }
 
@@ -124,16 +120,6 @@ namespace UnityEngine
         {
             base.OnDestroyed();
             Call("OnDestroy");
-        }
-    }
-
-    public class WaitForSeconds
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
         }
     }
 
@@ -150,12 +136,10 @@ namespace UnityEngine
         internal static readonly List<GameObject> live = new List<GameObject>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        internal static float time;
 
         public static void RunFrame(float seconds)
         {
             Time.deltaTime = seconds;
-            time += seconds;
             foreach (Component component in Object.FindObjectsOfType<Component>())
             {
                 if (!component.destroyed) component.Frame();
@@ -176,7 +160,6 @@ namespace UnityEngine
             foreach (GameObject gameObject in live.ToList()) Object.Destroy(gameObject);
             resources.Clear();
             keys.Clear();
-            time = 0f;
         }
     }
 
